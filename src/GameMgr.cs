@@ -217,7 +217,7 @@ public class GameMgr : MonoBehaviour {
 			RollAll();
 			
 			
-		} else if (shakable && _ui.activeSelf && measuerer.ShakeDetector()) { RollAll(); GameObject.FindGameObjectWithTag("FirstRoll").SetActive(false);}
+		} else if (shakable && _ui.activeSelf && measuerer.ShakeDetector()) { GameObject.FindGameObjectWithTag("FirstRoll").SetActive(false); RollAll();}
 	
 	
 		
