@@ -40,7 +40,7 @@ namespace UnityEngine {
 
 	/// <summary>
 	/// One plain physics step a frame. A body is a ball of the given radius that lands on the top of
-	/// colliders, bounces, slides to rest and then has velocity exactly zero.
+	/// colliders, bounces, slides to rest and then has velocity exactly zero. OnCollisionEnter follows the bounce.
 	/// </summary>
 	public class Rigidbody : Component {
 		public Vector3 velocity;
@@ -68,10 +68,10 @@ namespace UnityEngine {
 				if (c.gameObject == gameObject || at.y > top) continue;
 				at.y = top;
 				touching = true;
-				if (!wasTouching) Engine.Send(gameObject, "OnCollisionEnter", new Collision { transform = c.transform });
 				velocity.y = velocity.y < -1 ? velocity.y * -0.4f : System.Math.Max(velocity.y, 0);
 				velocity.x *= 0.9f; velocity.z *= 0.9f; spin *= 0.9f;
 				if (new Vector3(velocity.x, 0, velocity.z).magnitude < 0.05f) { velocity.x = velocity.z = 0; spin = Vector3.zero; }
+				if (!wasTouching) Engine.Send(gameObject, "OnCollisionEnter", new Collision { transform = c.transform });
 			}
 			transform.position = at;
 		}
