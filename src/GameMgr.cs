@@ -61,6 +61,8 @@ public class GameMgr : MonoBehaviour {
 	// The dice array points into a scene. It is dropped on every load except level 7, where
 	// StartJustDice fills it.
 	if (level != 7) { dice = null; } // wala nigana na part ang dice kada level change, maulang or first change ra dapat ma na an niya.
+	// DiceManager passes the count on the first load only; a reload of level 7 reuses it.
+	if (level == 7 && diceCount > 0) { StartJustDice(diceCount); }
 	
 	
 	//kung level  0 ang  asoy, press any key to start game... so Wala pay player sa tanang level. 

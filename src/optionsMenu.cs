@@ -19,7 +19,7 @@ public class optionsMenu : MonoBehaviour {
 	/// <summary>
 	/// Re-parents itself under the canvas named "Canvas" so it stays visible in each new scene.
 	/// </summary>
-	void OnLevelLoaded(int l) {
+	void OnLevelWasLoaded(int l) {
 	
 		currentCanvas = GameObject.Find("Canvas");
 	

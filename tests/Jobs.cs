@@ -68,7 +68,8 @@ public class Jobs {
 		Assert.Equal(5, rolling.Split("particles Dice").Length - 1);
 		Assert.DoesNotContain("Player: 1", rolling);
 		var rested = Last(Play("wait 4"));
-		Assert.Contains("Current Hand: 20\n  Rerolls: 0\n  Keep\n  Reroll\n  die 1: 6\n  die 2: 4\n  die 3: 6\n  die 4: 6\n  die 5: 5", rested);
+		Assert.Contains("Current Hand: 20\n  Rerolls: 0\n  Keep\n  Reroll\n", rested);
+		Assert.Contains("die 1: 6\n  die 2: 4\n  die 3: 6\n  die 4: 6\n  die 5: 5", rested);
 		Assert.DoesNotContain("FirstRoll", rested);
 	}
 
@@ -185,5 +186,27 @@ public class Jobs {
 		Assert.True(radio.volume < 0.02f);
 		Assert.Equal(1, effect.volume);
 		Assert.Equal(1, GameObject.Find("Main Camera").GetComponent<AudioSource>().volume);
+	}
+
+	[Fact]
+	public void OptionsMenuShowsUnderEachLevelsCanvas() {
+		Assert.Contains("level 1\n  Options\n", Play("wait 5"));
+		Assert.Contains("Options\n    OptionsBG\n", Play("click GameMgr.Players 1\nclick LevelMgr.FinishTutorial\nclick optionsMenu.OpenMenu"));
+		Assert.Contains("Options\n    OptionsBG\n", Last(Play("click LevelMgr.FirstRoll FirstRoll\nwait 3\nclick LevelMgr.KeepScore")));
+		Play("click optionsMenu.MainMenu\nclick GameMgr.JustDice\nclick DiceManager.PickDice 3");
+		Assert.Contains("level 7\n  Options\n    OptionsBG\n    Scoring\n", Play("click optionsMenu.OpenScoring"));
+	}
+
+	[Fact]
+	public void JustDiceKeepsTheChosenCountWhenLevel7Reloads() {
+		Play("wait 5\nclick GameMgr.JustDice\nclick DiceManager.PickDice 2\nclick LevelMgr.RollAll\nwait 3");
+		foreach (var reload in new[] { "click LevelMgr.NextJustDice", "click LevelMgr.PickPlayers 3" }) {
+			var shown = Play(reload);
+			Assert.DoesNotContain("Player", shown);
+			Assert.EndsWith("die 2: 6\n", shown);
+			Play("click LevelMgr.RollAll");
+			Assert.All(GameObject.FindGameObjectsWithTag("Dice"), die => Assert.NotEqual(0, die.GetComponent<Rigidbody>().velocity.magnitude));
+			Play("wait 3");
+		}
 	}
 }
