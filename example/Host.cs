@@ -103,7 +103,7 @@ public static class Host {
 	static Text Label(GameObject parent, string tag) { return Make(tag, tag, parent).AddComponent<Text>(); }
 
 	static GameObject Hidden(string name, GameObject parent) {
-		var panel = Make(name, name, parent);
+		var panel = Make(name, parent: parent);
 		panel.SetActive(false);
 		return panel;
 	}
