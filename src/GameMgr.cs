@@ -230,7 +230,7 @@ public class GameMgr : MonoBehaviour {
 	_timer = 0.3f;
 	_allStopped = true;
 	
-	foreach (GameObject dice in dice) { _allStopped = !dice.GetComponent<Dice>()._rolled && _allStopped; }	
+	foreach (GameObject die in dice) { _allStopped = !die.GetComponent<Dice>()._rolled && _allStopped; }	
 		
 		
 		
@@ -240,7 +240,7 @@ public class GameMgr : MonoBehaviour {
 				
 				if (_timer <= 0) {
 					
-					foreach (GameObject dice in dice) { _allStopped = !dice.GetComponent<Dice>()._rolled && _allStopped; }	
+					foreach (GameObject die in dice) { _allStopped = !die.GetComponent<Dice>()._rolled && _allStopped; }	
 					_timer = 0.3f;
 					
 					
@@ -266,7 +266,7 @@ public class GameMgr : MonoBehaviour {
 		_reroll.SetActive(true);
 		displayCurrent.SetActive(true); displayRerolls.SetActive (true); _ui.SetActive(false); }
 		
-		foreach (GameObject dice in dice) { dice.GetComponent<Dice>().Roll(); }
+		foreach (GameObject die in dice) { die.GetComponent<Dice>().Roll(); }
 		
 		
 	}
@@ -291,9 +291,9 @@ public class GameMgr : MonoBehaviour {
 		
 		
 		
-		foreach (GameObject dice in dice) {
+		foreach (GameObject die in dice) {
 		
-			int _upside = dice.GetComponent<Dice>().GetUpSide();
+			int _upside = die.GetComponent<Dice>().GetUpSide();
 			
 			switch (_upside) {
 			
@@ -567,11 +567,11 @@ public class GameMgr : MonoBehaviour {
 		dice2 = GameObject.FindGameObjectsWithTag("Dice");
 		
 		int i = 0;
-		foreach (GameObject dice in dice2) {
+		foreach (GameObject die in dice2) {
 			
 			// Hides the first 5 - num dice. The later tag search returns only active objects, so
 			// dice holds exactly num dice.
-			if (i < 5 - num) { dice.SetActive(false); }
+			if (i < 5 - num) { die.SetActive(false); }
 		
 			i++;
 		
