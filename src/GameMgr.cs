@@ -37,17 +37,17 @@ public class GameMgr : MonoBehaviour {
 	private int diceCount;
 	private int rollCount;
 	private bool shakable;
-	private MeasureShaking measuerer;
+	private MeasureShaking measurer;
 	private string hand;
 	private GameObject _effect;
-	private bool overThirty;
+	private bool overTwentyFive;
 	private Text goodScore;
 	
 	
 	void Start (){
 		
 	DontDestroyOnLoad(gameObject);
-	measuerer = transform.GetComponent<MeasureShaking>();
+	measurer = transform.GetComponent<MeasureShaking>();
 		
 	}
 	
@@ -112,13 +112,13 @@ public class GameMgr : MonoBehaviour {
 			
 			_effect = GameObject.FindGameObjectWithTag ("Effect");
 			// A hand over 25 gets the short effect and a "+score" label.
-			if (score > 25 && _effect != null) { overThirty = true; _effect.GetComponent<ParticleSystem>().loop = false; _effect.GetComponent<ParticleSystem>().Play(); _effect.GetComponent<AudioSource>().pitch = 1.8f; _effect.GetComponent<AudioSource>().volume = 0.2f; _effect.GetComponent<AudioSource>().Play();
+			if (score > 25 && _effect != null) { overTwentyFive = true; _effect.GetComponent<ParticleSystem>().loop = false; _effect.GetComponent<ParticleSystem>().Play(); _effect.GetComponent<AudioSource>().pitch = 1.8f; _effect.GetComponent<AudioSource>().volume = 0.2f; _effect.GetComponent<AudioSource>().Play();
 			goodScore = GameObject.FindGameObjectWithTag("goodScore").GetComponent<Text>(); goodScore.text = "+ " + score;			
 			
 			} else {
 			
 			goodScore = GameObject.FindGameObjectWithTag("goodScore").GetComponent<Text>(); goodScore.text = "";
-			overThirty = false;
+			overTwentyFive = false;
 			}
 
 
@@ -214,12 +214,12 @@ public class GameMgr : MonoBehaviour {
 		
 		// The first roll comes from a shake while the reroll button is still hidden. That path
 		// also hides the "FirstRoll" prompt.
-		if (shakable && _ui.activeSelf && measuerer.ShakeDetector() && _reroll.activeSelf) {
+		if (shakable && _ui.activeSelf && measurer.ShakeDetector() && _reroll.activeSelf) {
 			
 			RollAll();
 			
 			
-		} else if (shakable && _ui.activeSelf && measuerer.ShakeDetector()) { GameObject.FindGameObjectWithTag("FirstRoll").SetActive(false); RollAll();}
+		} else if (shakable && _ui.activeSelf && measurer.ShakeDetector()) { GameObject.FindGameObjectWithTag("FirstRoll").SetActive(false); RollAll();}
 	
 	
 		
